@@ -159,6 +159,15 @@ public class inventory : MonoBehaviour
             slot.GetComponent<CurrentSlot>().ObjLink = null;
             item[slot.GetComponent<CurrentSlot>().ItemNum] = null;
             DisplayItems();
+            // A linked potion that leaves the bag unlinks the heal button, as when its stack runs out.
+            if (slot.GetComponent<CurrentSlot>().ItemNum == healPotionSlot)
+            {
+                UiManager.instance.healPotionBtn.GetComponent<Button>().interactable = false;
+                Image imageCopy = UiManager.instance.healPotionBtn.transform.GetChild(0).GetComponent<Image>();
+                imageCopy.sprite = defaultSprite;
+                imageCopy.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
+                healPotionSlot = -1;
+            }
         }
         // Types 1 to 5 map to left hand, right hand, helmet, armour and trousers; any other type
         // is taken out of the bag but not equipped.

@@ -160,6 +160,11 @@ public class InventoryTests
         Assert.Equal("", Count(Icon(Ui.healPotionBtn)));
         Bag.useHealPotion();
         Assert.Equal(60, Hero.curHealth);
+        Click("pick Items/Potion id=7 type=6 isStackable=true restoreHp=10", "equip 0");
+        Assert.False(Ui.healPotionBtn.GetComponent<Button>().interactable);
+        Assert.Equal("", Count(Icon(Ui.healPotionBtn)));
+        Bag.useHealPotion();
+        Assert.Equal(60, Hero.curHealth);
     }
 
     [Fact]
