@@ -477,8 +477,7 @@ public class inventory : MonoBehaviour
     /// </summary>
     public int EmptySlotID()
     {
-        int id = 0;
-        return id;
+        return 0;
     }
 
 
