@@ -137,9 +137,9 @@ public class inventory : MonoBehaviour
                     // slot is no longer reached by the button.
                     healPotionSlot = i;
                     UiManager.instance.healPotionBtn.GetComponent<Button>().interactable = true;
-                    Image imageCopy = UiManager.instance.healPotionBtn.transform.GetChild(0).GetComponent<Image>();
-                    Text countText = imageCopy.transform.GetChild(0).GetComponent<Text>();
-                    imageCopy.sprite = item[i].GetComponent<item>().image;
+                    Image icon = UiManager.instance.healPotionBtn.transform.GetChild(0).GetComponent<Image>();
+                    Text countText = icon.transform.GetChild(0).GetComponent<Text>();
+                    icon.sprite = item[i].GetComponent<item>().image;
                     countText.text = item[i].GetComponent<item>().countItem.ToString();
                 }
                     break;
@@ -163,9 +163,9 @@ public class inventory : MonoBehaviour
             if (slot.GetComponent<CurrentSlot>().ItemNum == healPotionSlot)
             {
                 UiManager.instance.healPotionBtn.GetComponent<Button>().interactable = false;
-                Image imageCopy = UiManager.instance.healPotionBtn.transform.GetChild(0).GetComponent<Image>();
-                imageCopy.sprite = defaultSprite;
-                imageCopy.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
+                Image icon = UiManager.instance.healPotionBtn.transform.GetChild(0).GetComponent<Image>();
+                icon.sprite = defaultSprite;
+                icon.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
                 healPotionSlot = -1;
             }
         }
@@ -491,12 +491,12 @@ public class inventory : MonoBehaviour
         {
             GameObject currItem = item[i];
             Transform currSlot = slotsHolder.transform.GetChild(i);
-            Image imageCopy = currSlot.transform.GetChild(0).GetComponent<Image>();
-            Text countText = imageCopy.transform.GetChild(0).GetComponent<Text>();
+            Image icon = currSlot.transform.GetChild(0).GetComponent<Image>();
+            Text countText = icon.transform.GetChild(0).GetComponent<Text>();
             // Ids equal to EmptySlotID are drawn as empty even though the entry is occupied.
             if (currItem != null && currItem.GetComponent<item>().id != EmptySlotID()) {
-                imageCopy.enabled = true;
-                imageCopy.sprite = currItem.GetComponent<item>().image;
+                icon.enabled = true;
+                icon.sprite = currItem.GetComponent<item>().image;
                 countText.text = null;
                 if (currItem.GetComponent<item>().isStackable)
                 {
@@ -513,8 +513,8 @@ public class inventory : MonoBehaviour
             }
             else
             {
-                imageCopy.enabled = false;
-                imageCopy.sprite = null;
+                icon.enabled = false;
+                icon.sprite = null;
                 countText.text = null;
             }
         }
@@ -560,8 +560,8 @@ public class inventory : MonoBehaviour
                 Destroy(item[healPotionSlot]);
                 item[healPotionSlot] = null;
                 DisplayItems();
-                Image imageCopy = UiManager.instance.healPotionBtn.transform.GetChild(0).GetComponent<Image>();
-                imageCopy.sprite = defaultSprite;
+                Image icon = UiManager.instance.healPotionBtn.transform.GetChild(0).GetComponent<Image>();
+                icon.sprite = defaultSprite;
                 countText.text = string.Empty;
                 healPotionSlot = -1;
             }
